@@ -13,29 +13,25 @@ var born = Host.objects.ToDictionary(g => g, g => 0f);
 void Say(string text) => Console.WriteLine($"{Time.time,5:0.00}s {text}");
 void Watch(Func<string> text, Func<object> key = null) => watches.Add((key ?? text, text, null));
 string Heard(string name) => $"'{name}' plays {Source(name).plays}, playing {Source(name).isPlaying}, volume {Source(name).volume:0.00}";
-void Play(float seconds)
+void Play(float seconds) => Host.Run(seconds, () =>
 {
-    for (float t = 0.02f; t < seconds + 1e-4f; t += 0.02f)
+    foreach (GameObject g in Host.objects.Except(born.Keys).ToList())
     {
-        Host.Frame();
-        foreach (GameObject g in Host.objects.Except(born.Keys).ToList())
-        {
-            born[g] = Time.time;
-            Say($"+ {g.name} at {g.transform.position}, velocity {g.GetComponent<Rigidbody2D>()?.velocity}, rotation {g.transform.rotation.eulerAngles.z:0}");
-        }
-        foreach (GameObject g in born.Keys.Where(g => !g).ToList())
-        {
-            Say($"- {g.name} gone at {g.transform.position}, {Time.time - born[g]:0.00}s after it appeared");
-            born.Remove(g);
-        }
-        for (int i = 0; i < watches.Count; i++)
-        {
-            var (key, text, last) = watches[i];
-            if (!Equals(key(), last)) Say(text());
-            watches[i] = (key, text, key());
-        }
+        born[g] = Time.time;
+        Say($"+ {g.name} at {g.transform.position}, velocity {g.GetComponent<Rigidbody2D>()?.velocity}, rotation {g.transform.rotation.eulerAngles.z:0}");
     }
-}
+    foreach (GameObject g in born.Keys.Where(g => !g).ToList())
+    {
+        Say($"- {g.name} gone at {g.transform.position}, {Time.time - born[g]:0.00}s after it appeared");
+        born.Remove(g);
+    }
+    for (int i = 0; i < watches.Count; i++)
+    {
+        var (key, text, last) = watches[i];
+        if (!Equals(key(), last)) Say(text());
+        watches[i] = (key, text, key());
+    }
+});
 void Move(float x, float y, float seconds)
 {
     player.transform.position = new Vector2(x, y);

@@ -157,9 +157,13 @@ public static class Host
         }
     }
 
-    public static void Run(float seconds)
+    public static void Run(float seconds, Action afterEach = null)
     {
-        for (float t = 0.02f; t < seconds + 1e-4f; t += 0.02f) Frame();
+        for (float t = 0.02f; t < seconds + 1e-4f; t += 0.02f)
+        {
+            Frame();
+            afterEach?.Invoke();
+        }
     }
 
     /// <summary>The editor's gizmo pass.</summary>
