@@ -28,8 +28,9 @@ void Play(float seconds) => Host.Run(seconds, () =>
     for (int i = 0; i < watches.Count; i++)
     {
         var (key, text, last) = watches[i];
-        if (!Equals(key(), last)) Say(text());
-        watches[i] = (key, text, key());
+        object now = key();
+        if (!Equals(now, last)) Say(text());
+        watches[i] = (key, text, now);
     }
 });
 void Move(float x, float y, float seconds)
