@@ -24,7 +24,7 @@ public static class Level
         player.AddComponent<Collider2D>();
 
         audio = Make("Audio Manager", 0, 0, "AudioM").AddComponent<AudioManager>();
-        audio.mixerGroup = new AudioMixerGroup { audioMixer = new AudioMixer("Master", "Music", "Sounds") };
+        audio.mixerGroup = new AudioMixerGroup { audioMixer = new AudioMixer() };
         (audio.listener, audio.minDist, audio.maxDist) = (player.transform, 5, 15);
         audio.sounds = Array.ConvertAll(new[] { "music", "enemy hit", "death", "break", "talk", "step" }, name => new Sound
         {

@@ -1,24 +1,15 @@
 // Stand-in for Unity's audio mixer, Input System and TMPro, as far as src/ calls them; not Unity.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object { public AudioMixer audioMixer; }
 
-    /// <summary>SetFloat takes only the parameters that the mixer exposes.</summary>
     public class AudioMixer : Object
     {
-        readonly Dictionary<string, float> exposed = new();
-        public AudioMixer(params string[] exposedParameters) => exposedParameters.ToList().ForEach(p => exposed[p] = 0);
-        public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
-
-        public bool SetFloat(string name, float value)
-        {
-            if (!exposed.ContainsKey(name)) return false;
-            exposed[name] = value;
-            return true;
-        }
+        readonly Dictionary<string, float> floats = new();
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public bool GetFloat(string name, out float value) => floats.TryGetValue(name, out value);
     }
 }
 
