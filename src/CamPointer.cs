@@ -22,6 +22,7 @@ public class CamPointer : MonoBehaviour
         else if(!lookingDown){
             // When not looking down, it snaps back onto the player.
             transform.position = new Vector2(player.position.x, player.position.y);
+            rb.velocity = new Vector2(0f, 0f);
         }
         else{
             rb.velocity = new Vector2(0f, 0f);

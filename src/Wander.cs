@@ -33,6 +33,6 @@ public class Wander : MonoBehaviour
     {
         // Flipping the scale also moves the ledge checker to the new front side.
         transform.localScale = new Vector2(-transform.localScale.x, transform.localScale.y);
-        GetComponent<Rigidbody2D>().velocity = GetComponent<Rigidbody2D>().velocity * -1;
+        GetComponent<Rigidbody2D>().velocity = new Vector2(-GetComponent<Rigidbody2D>().velocity.x, GetComponent<Rigidbody2D>().velocity.y);
     }
 }

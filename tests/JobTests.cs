@@ -190,6 +190,10 @@ public class JobTests
         Assert.Equal(new Vector2(2, 0), body.velocity);
         Host.Run(1.2f);
         Assert.Equal((new Vector2(-2, 0), 1f), (body.velocity, walker.transform.localScale.x));
+        walker.transform.position = new Vector2(0, 99);
+        body.velocity = new Vector2(-2, -1);
+        Host.Frame();
+        Assert.Equal(new Vector2(2, -1), body.velocity);
     }
 
     [Fact]
