@@ -34,6 +34,6 @@ public class shoot : MonoBehaviour
 
     public void Shoot()
     {
-        GameObject newBullet = Instantiate(bullet, shootPoint.position, Quaternion.identity);
+        Instantiate(bullet, shootPoint.position, Quaternion.identity);
     }
 }

@@ -39,7 +39,7 @@ public class spawn : MonoBehaviour
     public IEnumerator Spawn()
     {
         yield return new WaitForSeconds(0.4f);
-        GameObject newEnemy = Instantiate(enemy, position.position, Quaternion.identity);
+        Instantiate(enemy, position.position, Quaternion.identity);
         // The flag clears only after instantiation so the animation covers the delay.
         anim.SetBool("spawn", false);
     }
