@@ -18,7 +18,7 @@ public class BulletScript : MonoBehaviour
         // Aim is fixed once at spawn, so the bullet flies straight and does not home in.
         target = GameObject.FindGameObjectWithTag("Player").transform;
         direction = target.position - transform.position;
-        rb.velocity = new Vector2(direction.x, direction.y).normalized * speed;
+        rb.velocity = direction.normalized * speed;
         // Negated direction plus 90 degrees points the sprite toward the player.
         float rot = Mathf.Atan2( -direction.y, -direction.x) * 180 / Mathf.PI;
         transform.rotation = Quaternion.Euler(0,0,rot+90);

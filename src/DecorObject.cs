@@ -18,7 +18,7 @@ public class DecorObject : MonoBehaviour
     {
         if(images.Length > 1 && sR != null){
             // version is one-based, so version 1 shows images[0].
-            sR.sprite = images[(version-1)];
+            sR.sprite = images[version-1];
         }
     }
 }
